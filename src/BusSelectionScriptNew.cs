@@ -102,8 +102,8 @@ public class BusSelectionScriptNew : MonoBehaviour
 	{
 	
 		// Arrow visibility follows currentBus every frame. Left is hidden on bus 1 and right is
-		// hidden on bus 4.
-		if (currentBus == 1)
+		// hidden on bus 4; both stay hidden while a buy dialog is open.
+		if (currentBus == 1 || BuyDialog.activeSelf || NotEnoughCashDialog.activeSelf)
 		{
 			leftButton.SetActive (false);
 		}
@@ -112,7 +112,7 @@ public class BusSelectionScriptNew : MonoBehaviour
 			leftButton.SetActive (true);
 		}
 
-		if (currentBus == 4)
+		if (currentBus == 4 || BuyDialog.activeSelf || NotEnoughCashDialog.activeSelf)
 		{
 			rightButton.SetActive (false);
 		}

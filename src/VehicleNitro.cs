@@ -48,20 +48,6 @@ public class VehicleNitro : MonoBehaviour
 
     void Update()
     {
-        if (mode == Mode.Impulse)
-        {
-            if (NitroClicked)
-            {
-                // Force is added only while speed is below maxVelocity, so the boost stops pushing
-                // once that speed is reached.
-                if (m_rigidbody.velocity.magnitude < maxVelocity)
-                {
-                    m_rigidbody.AddRelativeForce(Vector3.forward * value, ForceMode.VelocityChange);
-                }
-            }
-        }
-
-
         if (isambient)
         {
             directionligh.intensity = directionligh.intensity + 2.0f * Time.deltaTime;
@@ -91,6 +77,19 @@ public class VehicleNitro : MonoBehaviour
 
     void FixedUpdate()
     {
+        if (mode == Mode.Impulse)
+        {
+            if (NitroClicked)
+            {
+                // Force is added only while speed is below maxVelocity, so the boost stops pushing
+                // once that speed is reached.
+                if (m_rigidbody.velocity.magnitude < maxVelocity)
+                {
+                    m_rigidbody.AddRelativeForce(Vector3.forward * value, ForceMode.VelocityChange);
+                }
+            }
+        }
+
         if (mode == Mode.Acceleration)
         {
             if (NitroClicked)

@@ -92,6 +92,7 @@ public class JobTests
         Press("RightButtonClicked");
         Press("BuyButtonClicked");
         Assert.True(Shown("BuyDialog"));
+        Assert.False(Shown("leftButton") || Shown("rightButton"));
         Press("YesButtonClickedBuyDialog");
         Assert.False(Shown("BuyDialog"));
         Assert.Equal(1, PlayerPrefs.GetInt("Bus2Status"));
@@ -107,7 +108,7 @@ public class JobTests
         Press("RightButtonClicked");
         Press("BuyButtonClicked");
         Assert.True(Shown("NotEnoughCashDialog"));
-        Assert.False(Shown("BuyDialog"));
+        Assert.False(Shown("BuyDialog") || Shown("leftButton") || Shown("rightButton"));
         Press("OkButtonNotEnoughCash");
         Assert.False(Shown("NotEnoughCashDialog"));
         PlayerPrefs.SetInt("UserCash", 3000);
