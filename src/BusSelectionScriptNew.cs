@@ -103,7 +103,8 @@ public class BusSelectionScriptNew : MonoBehaviour
 	
 		// Arrow visibility follows currentBus every frame. Left is hidden on bus 1 and right is
 		// hidden on bus 4; both stay hidden while a buy dialog is open.
-		if (currentBus == 1 || BuyDialog.activeSelf || NotEnoughCashDialog.activeSelf)
+		bool dialogOpen = BuyDialog.activeSelf || NotEnoughCashDialog.activeSelf;
+		if (currentBus == 1 || dialogOpen)
 		{
 			leftButton.SetActive (false);
 		}
@@ -112,7 +113,7 @@ public class BusSelectionScriptNew : MonoBehaviour
 			leftButton.SetActive (true);
 		}
 
-		if (currentBus == 4 || BuyDialog.activeSelf || NotEnoughCashDialog.activeSelf)
+		if (currentBus == 4 || dialogOpen)
 		{
 			rightButton.SetActive (false);
 		}
