@@ -310,9 +310,9 @@ public class BusSelectionScriptNew : MonoBehaviour
 
 		// This only checks whether the player can afford the bus. Cash is deducted after
 		// confirmation, in YesButtonClickedBuyDialog.
-		int Cash = PlayerPrefs.GetInt ("UserCash");
+		int cash = PlayerPrefs.GetInt ("UserCash");
 
-		if (Cash >= busPrices [currentBus - 2])
+		if (cash >= busPrices [currentBus - 2])
 		{
 			BuyDialog.SetActive (true);
 			HideLockedButtons ();
@@ -368,16 +368,16 @@ public class BusSelectionScriptNew : MonoBehaviour
 		// Ownership is saved before the cash is reduced. For example, 3000 cash and a price of
 		// 1200 leave 1800.
 		PlayerPrefs.SetInt ("Bus" + currentBus + "Status", 1);
-		int a = PlayerPrefs.GetInt ("UserCash");
+		int cash = PlayerPrefs.GetInt ("UserCash");
 
-		a -= busPrices [currentBus - 2];
+		cash -= busPrices [currentBus - 2];
 		
 		
 		
 		
-		PlayerPrefs.SetInt ("UserCash", a);
+		PlayerPrefs.SetInt ("UserCash", cash);
 		
-		cashText.text = a + string.Empty;
+		cashText.text = cash + string.Empty;
 	}
 	
 	
@@ -444,15 +444,15 @@ public class BusSelectionScriptNew : MonoBehaviour
 		case ShowResult.Finished:
 			Debug.Log("The ad was successfully shown.");
 			
-			int a = PlayerPrefs.GetInt ("UserCash");
+			int cash = PlayerPrefs.GetInt ("UserCash");
 			
 			
 			// Each completed view adds 500, for example 1800 becomes 2300.
-			a = a + 500;
+			cash = cash + 500;
 			
-			PlayerPrefs.SetInt ("UserCash", a);
+			PlayerPrefs.SetInt ("UserCash", cash);
 			
-			cashText.text = a + string.Empty;
+			cashText.text = cash + string.Empty;
 			
 			break;
 		case ShowResult.Skipped:

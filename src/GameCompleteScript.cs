@@ -20,15 +20,15 @@ public class GameCompleteScript : MonoBehaviour
 
         int Mode = PlayerPrefs.GetInt("SelectedMode");
 
-        int Value = PlayerPrefs.GetInt("CurrentLevel", 1);
+        int level = PlayerPrefs.GetInt("CurrentLevel", 1);
 
        
 
         // The level is saved as advanced even when the player is sent to the menu. Finishing level
         // 10 stores 11 and loads GamePlay. Finishing 11 stores 12 and loads MainMenu.
-        PlayerPrefs.SetInt("CurrentLevel", Value + 1);
+        PlayerPrefs.SetInt("CurrentLevel", level + 1);
 
-        if (Value <= 10)
+        if (level <= 10)
         {
             Application.LoadLevel("GamePlay");
 
