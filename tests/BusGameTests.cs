@@ -7,13 +7,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One test a job, on the example's scenes and as its host sends clicks, then the rules.</summary>
-public class JobTests
+/// <summary>One test per action of the scripts, on the example's scenes and as its host sends clicks, then the rules.</summary>
+public class BusGameTests
 {
     const float Step = 0.02f;
     readonly StringWriter output = new StringWriter();
 
-    public JobTests()
+    public BusGameTests()
     {
         System.Console.SetOut(output);
         PlayerPrefs.DeleteAll();
